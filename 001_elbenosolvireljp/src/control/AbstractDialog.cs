@@ -508,37 +508,7 @@ namespace elbeno.solvirel.jp.control
             // Dialog.Initialize.
             this.btnClose.X = this.Width - 20;
 
-            int dw = e.DiffWidth;
-            int dh = e.DiffHeight;
-
-            foreach (Control control in this.controls.Values)
-            {
-                if (dw != 0)
-                {
-                    // Anchored left and right, a control stretches with the dialog; anchored right
-                    // only, it moves by the change; anchored left only, it stays put.
-                    if (control.AnchorLeft && control.AnchorRight)
-                    {
-                        control.Width += dw;
-                    }
-                    else if (!control.AnchorLeft && control.AnchorRight)
-                    {
-                        control.X += dw;
-                    }
-                }
-
-                if (dh != 0)
-                {
-                    if (control.AnchorTop && control.AnchorBottom)
-                    {
-                        control.Height += dh;
-                    }
-                    if (!control.AnchorTop && control.AnchorBottom)
-                    {
-                        control.Y += dh;
-                    }
-                }
-            }
+            Anchor(this.controls.Values, e.DiffWidth, e.DiffHeight);
         }
 
         protected void alphaChanged(object sender, AlphaChangedEventArgs e)

@@ -1,12 +1,13 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 
 namespace elbeno.solvirel.jp.control
 {
 	/// <summary>
 	/// アイテムスロットで実装クラスが取るIFです.
 	/// </summary>
-	public abstract class AbstractItemSlot : Control
+	public abstract class AbstractItemSlot : Control, IDropItem
 	{
 		#region 変数
 
@@ -61,6 +62,63 @@ namespace elbeno.solvirel.jp.control
         /// </summary>
 		public virtual void Add(IDragItem item)
 		{
+			// A full slot refuses the item.
+			if (innerControl != null || !(item is Control))
+			{
+				return;
+			}
+			innerControl = item as Control;
+			innerControl.Form = Form;
+			innerControl.Alpha = Alpha;
+			item.Contaner = this;
+		}
+
+        /// <summary>
+        /// ドロップされた要素を受け取り、元の入れ物から削除します.
+        /// </summary>
+		public void Drop(IDragItem item, Vector2 pos)
+		{
+			IDropItem container = item.Contaner;
+			if (container == this)
+			{
+				return;
+			}
+			Add(item, pos);
+			if (innerControl == item && container != null)
+			{
+				container.Remove(item);
+			}
+		}
+
+		/// <summary>
+		/// 要素は一つなので重なりの順は変わりません.
+		/// </summary>
+		public void TopChange(IDragItem item)
+		{
+		}
+
+		/// <summary>
+		/// 保持する部品をスロットの内側で更新します.
+		/// </summary>
+		public override void Update(GameTime gameTime, MouseState state, Point offset, Rectangle target)
+		{
+			base.Update(gameTime, state, offset, target);
+			if (innerControl != null && enable && visible)
+			{
+				innerControl.Update(gameTime, state, new Point(offset.X + X, offset.Y + Y), target);
+			}
+		}
+
+		/// <summary>
+		/// 保持する部品をスロットの内側に描画します.
+		/// </summary>
+		public override void Draw(SpriteBatch batch, Rectangle parent, Point offset)
+		{
+			base.Draw(batch, parent, offset);
+			if (innerControl != null && visible)
+			{
+				innerControl.Draw(batch, parent, new Point(offset.X + X, offset.Y + Y));
+			}
 		}
 		
         /// <summary>

@@ -26,13 +26,13 @@ namespace elbeno.solvirel.jp.control
     public class Entry
     {
         protected string text;  //エントリー内に格納されている文字列
-        protected Microsoft.Xna.Framework.Graphics.Color color;
+        protected Microsoft.Xna.Framework.Color color;
 
         public Entry()
         {
         }
 
-        public Entry( string text, Microsoft.Xna.Framework.Graphics.Color color )
+        public Entry( string text, Microsoft.Xna.Framework.Color color )
         {
             this.text = text;
             this.color = color;
@@ -50,7 +50,7 @@ namespace elbeno.solvirel.jp.control
             }
         }
 
-        public Microsoft.Xna.Framework.Graphics.Color Color
+        public Microsoft.Xna.Framework.Color Color
         {
             get
             {

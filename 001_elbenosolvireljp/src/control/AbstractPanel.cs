@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 
 
 namespace elbeno.solvirel.jp.control {
@@ -22,11 +23,24 @@ namespace elbeno.solvirel.jp.control {
 	public abstract void Remove(string name);
 		
         public override void Initialize () {
+		base.Initialize();
 		if (!initialized) {
 			initialized = true;
 		    	AlphaChanged += new AlphaChangedEventHandler(alphaChanged);
 		}
         }
+
+	/// <summary>
+	/// Updates the children inside the panel, in the order they were added.
+	/// </summary>
+	public override void Update(GameTime gameTime, MouseState state, Point offset, Rectangle target) {
+		base.Update(gameTime, state, offset, target);
+		offset.X += X;
+		offset.Y += Y;
+		foreach (string name in list.ToArray()) {
+		    controls[name].Update(gameTime, state, offset, target);
+		}
+	}
 
         /// <summary>
         /// Alpha here runs 0 to 100 and is scaled to a byte, e.g. 50 gives 127; values outside are

@@ -1002,8 +1002,8 @@ namespace elbeno.solvirel.jp.control
         //各ホールドイベントをコールします。
         protected virtual void MouseClick( GameTime gameTime, MouseState state, Rectangle offset )
         {
-            // Real time is used so the double-click window does not depend on game time.
-            double currentTime = gameTime.TotalRealTime.TotalMilliseconds;
+            // The double-click window is measured in game time.
+            double currentTime = gameTime.TotalGameTime.TotalMilliseconds;
 
             //左クリック
             if ( LButton != state.LeftButton )
@@ -1189,6 +1189,41 @@ namespace elbeno.solvirel.jp.control
 
         protected virtual void mouseLeave( Object sender, MouseEventArgs e )
         {
+        }
+
+        /// <summary>
+        /// Follows a change of the parent's size by dw and dh with each control's anchors.
+        /// </summary>
+        public static void Anchor( IEnumerable<Control> controls, int dw, int dh )
+        {
+            foreach ( Control control in controls )
+            {
+                if ( dw != 0 )
+                {
+                    // Anchored left and right, a control stretches with its parent; anchored right
+                    // only, it moves by the change; anchored left only, it stays put.
+                    if ( control.AnchorLeft && control.AnchorRight )
+                    {
+                        control.Width += dw;
+                    }
+                    else if ( !control.AnchorLeft && control.AnchorRight )
+                    {
+                        control.X += dw;
+                    }
+                }
+
+                if ( dh != 0 )
+                {
+                    if ( control.AnchorTop && control.AnchorBottom )
+                    {
+                        control.Height += dh;
+                    }
+                    if ( !control.AnchorTop && control.AnchorBottom )
+                    {
+                        control.Y += dh;
+                    }
+                }
+            }
         }
 
         public void AnchorAllClear()

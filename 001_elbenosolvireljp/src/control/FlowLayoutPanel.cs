@@ -96,7 +96,7 @@ namespace elbeno.solvirel.jp.control
 		/// <param name="control">削除するコントロール</param>
 		public override void Remove(Control control)
 		{
-			throw new System.Exception("未実装");
+			Remove(control.Name);
 		}
 
 		/// <summary>
@@ -105,7 +105,24 @@ namespace elbeno.solvirel.jp.control
 		/// <param name="name">削除するコントロールの名前</param>
 		public override void Remove(string name)
 		{
-			throw new System.Exception("未実装");
+			if (!controls.ContainsKey(name))
+			{
+				return;
+			}
+			controls.Remove(name);
+			list.Remove(name);
+			
+			// 残りのコントロールを先頭から順に並べ直す
+			string[] names = list.ToArray();
+			list.Clear();
+			next = new Point(0, 0);
+			maxHeight = 0;
+			foreach (string key in names)
+			{
+				Control control = controls[key];
+				controls.Remove(key);
+				Add(control);
+			}
 		}
 
 		/// <summary>

@@ -18,8 +18,7 @@ namespace elbeno.solvirel.jp.control
 		{
 			this.name = name;
 
-			rectangle.Width = size.X;
-			rectangle.Height = size.Y;
+			dstRect = new Rectangle[] { new Rectangle(0, 0, size.X, size.Y) };
 			
 			Initialize();
 		}

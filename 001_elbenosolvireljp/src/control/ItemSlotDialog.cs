@@ -56,9 +56,8 @@ namespace elbeno.solvirel.jp.control
 
             for (int i = 0; i < slotCount; i++)
             {
-                // Every slot gets the same name; if the panel keys its children by name as this
-                // dialog does, only the first Add can succeed.
-                string name2 = "slot_";
+                // The panel keys its children by name, so each slot is numbered.
+                string name2 = "slot_" + i;
                 ItemSlot slot = new ItemSlot(name2, slotSize);
                 this.panel.Add(slot);
             }

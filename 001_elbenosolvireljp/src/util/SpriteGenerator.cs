@@ -61,7 +61,8 @@ namespace elbeno.solvirel.jp.util
 			grahicsDevice = device;
 			
 			// Graphicsの取得
-			grahics = System.Drawing.Graphics.FromHwnd(hwnd);
+			// Off Windows the handle is an SDL window, not a drawable, so the screen is used.
+			grahics = System.Drawing.Graphics.FromHwnd(OperatingSystem.IsWindows() ? hwnd : IntPtr.Zero);
 			
 			// Set last, so a throw from FromHwnd leaves the class uninitialized and Initialize can
 			// be retried.
@@ -188,7 +189,7 @@ namespace elbeno.solvirel.jp.util
 		/// <param name="color">フォントの色</param>
 		/// <returns>生成した画像</returns>
 		public static Texture2D CreateFont(string text, string familyName,
-		                                    int emSize, Microsoft.Xna.Framework.Graphics.Color color)
+		                                    int emSize, Microsoft.Xna.Framework.Color color)
 		{
 			// This overload has no initialized check of its own. The private CreateFont it calls
 			// throws instead.
@@ -292,7 +293,7 @@ namespace elbeno.solvirel.jp.util
 		/// <param name="height">円の縦の大きさ</param>
 		/// <param name="color">線の色</param>
 		/// <returns>生成した画像</returns>
-		public static Texture2D CreateEllipse(int width, int height, Microsoft.Xna.Framework.Graphics.Color color)
+		public static Texture2D CreateEllipse(int width, int height, Microsoft.Xna.Framework.Color color)
 		{
 			if (!initialized)
 			{
@@ -394,7 +395,7 @@ namespace elbeno.solvirel.jp.util
 		/// <param name="height">円の縦の大きさ</param>
 		/// <param name="color">円の内部の色</param>
 		/// <returns>生成した画像</returns>
-		public static Texture2D CreateFillEllipse(int width, int height, Microsoft.Xna.Framework.Graphics.Color color)
+		public static Texture2D CreateFillEllipse(int width, int height, Microsoft.Xna.Framework.Color color)
 		{
 			if (!initialized)
 			{
@@ -505,7 +506,7 @@ namespace elbeno.solvirel.jp.util
 		/// <param name="height">長方形の縦の大きさ</param>
 		/// <param name="color">線の色</param>
 		/// <returns>生成した画像</returns>
-		public static Texture2D CreateSquare(int width, int height, Microsoft.Xna.Framework.Graphics.Color color)
+		public static Texture2D CreateSquare(int width, int height, Microsoft.Xna.Framework.Color color)
 		{
 			if (!initialized)
 			{
@@ -607,7 +608,7 @@ namespace elbeno.solvirel.jp.util
 		/// <param name="height">長方形の縦の大きさ</param>
 		/// <param name="color">長方形の内部の色</param>
 		/// <returns>生成した画像</returns>
-		public static Texture2D CreateFillSquare(int width, int height, Microsoft.Xna.Framework.Graphics.Color color)
+		public static Texture2D CreateFillSquare(int width, int height, Microsoft.Xna.Framework.Color color)
 		{
 			if (!initialized)
 			{
@@ -674,7 +675,7 @@ namespace elbeno.solvirel.jp.util
 		/// <param name="color">線の色</param>
 		/// <param name="dotStyle">点線かどうか</param>
 		/// <returns>生成した画像</returns>
-		public static Texture2D CreateLine(int length, int width, Microsoft.Xna.Framework.Graphics.Color color, bool dotStyle)
+		public static Texture2D CreateLine(int length, int width, Microsoft.Xna.Framework.Color color, bool dotStyle)
 		{
 			// CreateLine has no initialized check in its call chain. Calling it before Initialize
 			// fails inside BmpToTexture2D.
@@ -761,7 +762,7 @@ namespace elbeno.solvirel.jp.util
 			Rectangle rect = new Rectangle(0, 0, width, height);
 			
 			// 変換先の作成
-			Texture2D texture = new Texture2D(grahicsDevice, width, height, 1, TextureUsage.None, SurfaceFormat.Color);
+			Texture2D texture = new Texture2D(grahicsDevice, width, height, false, SurfaceFormat.Color);
 			
 			// メモリアクセス用にビットマップをロックする
 			BitmapData data = bmp.LockBits(rect, ImageLockMode.ReadOnly, bmp.PixelFormat);
@@ -781,6 +782,14 @@ namespace elbeno.solvirel.jp.util
 			// bmpDataにビットマップをコピーする
 			Marshal.Copy(updownFont, bmpData, 0, length);
 			
+			// GDI+ keeps BGRA in memory; SurfaceFormat.Color is RGBA.
+			for (int i = 0; i < length; i += 4)
+			{
+				byte b = bmpData[i];
+				bmpData[i] = bmpData[i + 2];
+				bmpData[i + 2] = b;
+			}
+			
 			// ビットマップのロックを解除する
 			bmp.UnlockBits(data);
 			
@@ -796,7 +805,7 @@ namespace elbeno.solvirel.jp.util
 		/// </summary>
 		/// <param name="color">変換するカラー情報</param>
 		/// <returns>変換したカラー情報</returns>
-		private static Color ConvertColor(Microsoft.Xna.Framework.Graphics.Color color)
+		private static Color ConvertColor(Microsoft.Xna.Framework.Color color)
 		{
 			int a = color.A;
 			int r = color.R;

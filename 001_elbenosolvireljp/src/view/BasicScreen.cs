@@ -55,7 +55,7 @@ namespace elbeno.solvirel.jp.view {
         public virtual void Update(GameTime gameTime)
         {
             switch(state){
-                case ScreenState.Visible:{
+                case ScreenState.Entry:{
                     // At 5 per update, fading in from 255 takes 52 updates before the screen
                     // becomes Active.
                     alpha -= fadeSpeed;
@@ -96,7 +96,7 @@ namespace elbeno.solvirel.jp.view {
                     StateChange(this, new ScreenStateEventArgs(state));
                 }
                 switch (state) {
-                    case ScreenState.Visible: {
+                    case ScreenState.Entry: {
                         form.Activate();
                         break;
                     }

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 using Microsoft.Xna.Framework;
 using elbeno.solvirel.jp.control;
 
@@ -146,9 +147,9 @@ namespace elbeno.solvirel.jp.view {
 			// The delegate is kept in a static field so the garbage collector cannot free it while
 			// Windows still calls the function pointer.
 			hookProc = new WndProc(HookProc); //　再割り当てを行う
-			// SetWindowLong takes an int, so the pointer and the previous procedure are held as
-			// 32-bit values.
-			prevProc = (IntPtr)SetWindowLong( window.Handle, GWL_WNDPROC, (int)Marshal.GetFunctionPointerForDelegate(hookProc	) ); // 再割り当て！
+			// SetWindowLongPtr takes and returns pointer-sized values, so the procedures fit in a
+			// 64-bit process as well.
+			prevProc = SetWindowLongPtr( window.Handle, GWL_WNDPROC, Marshal.GetFunctionPointerForDelegate(hookProc	) ); // 再割り当て！
 			ime = new Ime( window.Handle ); // Imeの初期化
 			initialized = true;
 		}
@@ -262,7 +263,143 @@ namespace elbeno.solvirel.jp.view {
 		#region DLL関連宣言
 		// ウィンドウプロシージャを変更または置き換える
 		[DllImport( "user32.dll" )]
-		private static extern int SetWindowLong( IntPtr hWnd, int nIndex, int dwNewLong );
+		private static extern IntPtr SetWindowLongPtr( IntPtr hWnd, int nIndex, IntPtr dwNewLong );
+		#endregion
+	}
+
+	/// <summary>
+	/// IMEの入力コンテキスト(imm32.dll)から入力中の文字列や変換候補を取得するクラスです。
+	/// </summary>
+	public class Ime {
+		private const int GCS_COMPSTR = 0x0008;
+		private const int GCS_COMPATTR = 0x0010;
+		private const int GCS_COMPCLAUSE = 0x0020;
+		private const int GCS_RESULTSTR = 0x0800;
+
+		// ウィンドウと入力コンテキスト
+		private IntPtr hWnd;
+		private IntPtr context;
+
+		public Ime( IntPtr hWnd ) {
+			this.hWnd = hWnd;
+		}
+
+		/// <summary>
+		/// ウィンドウに入力コンテキストを関連付けます。
+		/// </summary>
+		public void AssociateContext() {
+			// The game window has no context of its own, so one is made on first use and kept.
+			if( context == IntPtr.Zero ) {
+				context = ImmCreateContext();
+			}
+			ImmAssociateContext( hWnd, context );
+		}
+
+		/// <summary>
+		/// WM_IME_COMPOSITION が確定した文字列を持つか判定します。
+		/// </summary>
+		public bool CompleteCheck( int lParam ) {
+			return ( lParam & GCS_RESULTSTR ) != 0;
+		}
+
+		/// <summary>
+		/// 確定した文字列を取得します。
+		/// </summary>
+		public string Inputted() {
+			return Encoding.Unicode.GetString( GetCompositionString( GCS_RESULTSTR ) );
+		}
+
+		/// <summary>
+		/// 入力中の文字列を文節ごとの文字列と属性(0～3)で取得します。
+		/// </summary>
+		public StringEventArgs Input() {
+			string text = Encoding.Unicode.GetString( GetCompositionString( GCS_COMPSTR ) );
+			byte[] attr = GetCompositionString( GCS_COMPATTR );
+			byte[] offsets = GetCompositionString( GCS_COMPCLAUSE );
+
+			// With nothing in composition there are no clauses, so the manager keeps none.
+			if( text.Length == 0 || offsets.Length < 8 ) {
+				return new StringEventArgs( text, null, null );
+			}
+
+			// The clause data lists character offsets from 0 to the text length; each clause takes
+			// the attribute of its first character.
+			int count = offsets.Length / 4 - 1;
+			string[] clause = new string[count];
+			int[] attribute = new int[count];
+			for( int i = 0; i < count; i++ ) {
+				int start = BitConverter.ToInt32( offsets, i * 4 );
+				int end = BitConverter.ToInt32( offsets, i * 4 + 4 );
+				clause[i] = text.Substring( start, end - start );
+				attribute[i] = start < attr.Length ? attr[start] : 0;
+			}
+			return new StringEventArgs( text, clause, attribute );
+		}
+
+		/// <summary>
+		/// 変換候補の一覧と選択位置を取得します。
+		/// </summary>
+		public ConversionEventArgs ConversionCandidate() {
+			IntPtr himc = ImmGetContext( hWnd );
+			try {
+				int size = ImmGetCandidateListW( himc, 0, null, 0 );
+				if( size <= 0 ) {
+					return new ConversionEventArgs( null, 0, 0 );
+				}
+				byte[] data = new byte[size];
+				ImmGetCandidateListW( himc, 0, data, size );
+
+				// CANDIDATELIST: size, style, count, selection, page start, page size, then the
+				// offset of each zero-terminated candidate.
+				int count = BitConverter.ToInt32( data, 8 );
+				int selection = BitConverter.ToInt32( data, 12 );
+				string[] candidate = new string[count];
+				for( int i = 0; i < count; i++ ) {
+					int start = BitConverter.ToInt32( data, 24 + i * 4 );
+					int end = start;
+					while( end + 1 < size && ( data[end] != 0 || data[end + 1] != 0 ) ) {
+						end += 2;
+					}
+					candidate[i] = Encoding.Unicode.GetString( data, start, end - start );
+				}
+				return new ConversionEventArgs( candidate, selection, count );
+			} finally {
+				ImmReleaseContext( hWnd, himc );
+			}
+		}
+
+		private byte[] GetCompositionString( int index ) {
+			IntPtr himc = ImmGetContext( hWnd );
+			try {
+				int size = ImmGetCompositionStringW( himc, index, null, 0 );
+				byte[] data = new byte[Math.Max( size, 0 )];
+				if( size > 0 ) {
+					ImmGetCompositionStringW( himc, index, data, size );
+				}
+				return data;
+			} finally {
+				ImmReleaseContext( hWnd, himc );
+			}
+		}
+
+		#region DLL関連宣言
+		[DllImport( "imm32.dll" )]
+		private static extern IntPtr ImmCreateContext();
+
+		[DllImport( "imm32.dll" )]
+		private static extern IntPtr ImmAssociateContext( IntPtr hWnd, IntPtr hIMC );
+
+		[DllImport( "imm32.dll" )]
+		private static extern IntPtr ImmGetContext( IntPtr hWnd );
+
+		[DllImport( "imm32.dll" )]
+		private static extern bool ImmReleaseContext( IntPtr hWnd, IntPtr hIMC );
+
+		[DllImport( "imm32.dll" )]
+		private static extern int ImmGetCompositionStringW( IntPtr hIMC, int dwIndex, byte[] lpBuf, int dwBufLen );
+
+		[DllImport( "imm32.dll" )]
+		private static extern int ImmGetCandidateListW( IntPtr hIMC, int deIndex, byte[] lpCandList, int dwBufLen );
 		#endregion
 	}
 }

@@ -883,11 +883,11 @@ namespace elbeno.solvirel.jp.view
 		{
 			Viewport viewport = GraphicsDevice.Viewport;
 			
-			this.spriteBatch.Begin();
+			this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			// alpha is cast to byte, so values outside 0–255 wrap instead of clamping.
 			this.spriteBatch.Draw(dummy, 
 			                      new Rectangle(0, 0, viewport.Width, viewport.Height),
-			                      new Color(0, 0, 0, (byte)alpha));
+			                      new Color((byte)0, (byte)0, (byte)0, (byte)alpha));
 			this.spriteBatch.End();
 		}
 		#endregion

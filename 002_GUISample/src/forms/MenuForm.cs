@@ -54,7 +54,7 @@ namespace GUISample.forms{
 		private RadioButton rdo7;
 		private RadioButton rdo8;
 
-		Microsoft.Xna.Framework.Graphics.Color fontColor=Microsoft.Xna.Framework.Graphics.Color.Black;
+		Microsoft.Xna.Framework.Color fontColor=Microsoft.Xna.Framework.Color.Black;
 
 
         /// <summary>
@@ -271,7 +271,7 @@ namespace GUISample.forms{
 		private Button btnLogin;
 		private Button btnExit;
 
-		Microsoft.Xna.Framework.Graphics.Color fontColor=Microsoft.Xna.Framework.Graphics.Color.Black;
+		Microsoft.Xna.Framework.Color fontColor=Microsoft.Xna.Framework.Color.Black;
 
 
         /// <summary>

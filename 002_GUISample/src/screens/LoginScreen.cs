@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
@@ -41,7 +40,7 @@ namespace GUISample.screens
             SpriteBatch spriteBatch = Manager.SpriteBatch;
             // The background is drawn in its own batch before base.Draw, so the form's controls
             // appear on top of it.
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(background, Vector2.Zero, gridColor);
             spriteBatch.End();
 

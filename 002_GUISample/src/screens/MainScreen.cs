@@ -54,7 +54,7 @@ namespace GUISample.screens{
 		{
 			SpriteBatch batch = Manager.SpriteBatch;
 
-			batch.Begin();
+			batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 			// Drawn in its own Begin/End batch before base.Draw, so the form's controls are
 			// painted over it.

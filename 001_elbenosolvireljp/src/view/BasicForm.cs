@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Input;
 using elbeno.solvirel.jp.control;
 using elbeno.solvirel.jp.util;
 
-namespace elbeno.solvirel.jp.viewManager
+namespace elbeno.solvirel.jp.view
 {
     /// <summary>
     /// Base screen; it owns the top-level controls and sends editing keys to the active control
@@ -18,6 +18,28 @@ namespace elbeno.solvirel.jp.viewManager
         protected Control activeControl;
         protected ViewManager manager;
 
+        /// <summary>
+        /// The view size when the controls were last placed, and the size to place them for; Activate
+        /// moves anchored controls by the difference.
+        /// </summary>
+        protected internal Size oldSize;
+        protected internal Size newSize;
+
+        /// <summary>
+        /// Set by Control.MouseClick when a press lands on a control during this update.
+        /// </summary>
+        public bool IsMouseLeftDown { get; set; }
+        public bool IsMouseRightDown { get; set; }
+
+        /// <summary>
+        /// The top-level controls, in drawing order (the last is in front).
+        /// </summary>
+        public List<Control> Controls {
+            get {
+                return controls;
+            }
+        }
+
         public string Name {
             get {
                 return name;
@@ -28,15 +50,32 @@ namespace elbeno.solvirel.jp.viewManager
             get {
                 return activeControl;
             }
+            // The controls losing and gaining the active state are told, and the top-level control
+            // holding the new one comes to the front.
             set {
+                if (activeControl == value) {
+                    return;
+                }
+                Control old = activeControl;
                 activeControl = value;
+                if (old != null) {
+                    old.ActiveChange ();
+                }
+                if (value != null) {
+                    value.ActiveChange ();
+                    Control top = controls.Find (control => Holds (control, value));
+                    if (top != null) {
+                        controls.Remove (top);
+                        controls.Add (top);
+                    }
+                }
             }
         }
 
         public void Add (Control control)
         {
             // Sets the owning form so the control can reach the manager when drawing.
-            control.form = this;
+            control.Form = this;
             this.controls.Add (control);
         }
 
@@ -46,6 +85,33 @@ namespace elbeno.solvirel.jp.viewManager
         {
             this.name = name;
             this.controls = new List<Control> ();
+            this.oldSize = new Size (ViewManager.ViewWidth, ViewManager.ViewHeight);
+            this.newSize = this.oldSize;
+        }
+
+        /// <summary>
+        /// Places the anchored top-level controls for the change from oldSize to newSize.
+        /// </summary>
+        public virtual void Activate ()
+        {
+            Control.Anchor (controls, newSize.Width - oldSize.Width, newSize.Height - oldSize.Height);
+            oldSize = newSize;
+        }
+
+        private static bool Holds (Control parent, Control control)
+        {
+            if (parent == control) {
+                return true;
+            }
+            if (parent.Controls == null) {
+                return false;
+            }
+            foreach (Control child in parent.Controls.Values) {
+                if (Holds (child, control)) {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public virtual void LoadContent ()
@@ -58,25 +124,35 @@ namespace elbeno.solvirel.jp.viewManager
 
         public virtual void Update (GameTime gameTime)
         {
-            foreach (Control control in controls) {
+            MouseState state = Mouse.GetState ();
+            IsMouseLeftDown = false;
+            IsMouseRightDown = false;
+            // A copy is walked, since a press brings a control to the front of the list.
+            foreach (Control control in controls.ToArray ()) {
                 if (control.Visible) {
                     // Top-level controls are placed in screen coordinates, so they get a zero
                     // offset.
-                    control.Update (gameTime, Vector2.Zero);
+                    control.Update (gameTime, state, Point.Zero, ViewManager.ViewArea);
                 }
+            }
+            // The press is raised on the control it made active, the innermost one under the mouse.
+            if (activeControl != null && IsMouseLeftDown) {
+                activeControl.mouseLeftDown (activeControl, new MouseEventArgs (state.X, state.Y));
+            }
+            if (activeControl != null && IsMouseRightDown) {
+                activeControl.mouseRightDown (activeControl, new MouseEventArgs (state.X, state.Y));
             }
         }
 
         public virtual void Draw (GameTime gameTime)
         {
             SpriteBatch spriteBatch = this.Manager.SpriteBatch;
-            Texture2D controlTexture = this.Manager.ControlTexture;
             // All controls draw inside one Begin/End pair; children must not call Begin
             // themselves.
-            spriteBatch.Begin ();
+            spriteBatch.Begin (SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             foreach (Control control in controls) {
                 if (control.Visible) {
-                    control.Draw (gameTime, spriteBatch, controlTexture, Vector2.Zero);
+                    control.Draw (spriteBatch, ViewManager.ViewArea, Point.Zero);
                 }
             }
             spriteBatch.End ();
