@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using elbeno.solvirel.jp.control;
 using elbeno.solvirel.jp.view;
 using GUISample;
 using Microsoft.Xna.Framework;
@@ -26,6 +29,10 @@ namespace GUISample.Tests
         public Game1 Game { get; private set; }
         public ViewManager Manager { get; private set; }
 
+        /// <summary>The screen the game showed first, once it had faded in and run a second more.</summary>
+        public BasicScreen FirstScreen { get; private set; }
+        public ScreenState FirstState { get; private set; }
+
         public GameFixture()
         {
             thread = new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); });
@@ -36,6 +43,9 @@ namespace GUISample.Tests
                 Game.RunOneFrame();
                 Manager = Game.Components.OfType<ViewManager>().Single();
             });
+            Until(() => Manager.GetScreens().Single().State == ScreenState.Active);
+            Frames(70);
+            Run(() => { FirstScreen = Manager.GetScreens().Single(); FirstState = FirstScreen.State; });
         }
 
         /// <summary>Runs on the game's thread and returns what the function returns.</summary>
@@ -48,7 +58,7 @@ namespace GUISample.Tests
                 catch (Exception e) { result.SetException(e); }
             });
             try { return result.Task.Result; }
-            catch (AggregateException e) { throw e.InnerException; }
+            catch (AggregateException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
 
         public void Run(Action action) => Run(() => { action(); return 0; });
@@ -75,25 +85,60 @@ namespace GUISample.Tests
             Assert.Fail("condition not reached");
         }
 
-        /// <summary>Shows the screen at once (no fade) as the only one.</summary>
+        /// <summary>Shows the screen as the only one, its form taking the keys, once it has faded in.</summary>
         public void Show(BasicScreen screen)
         {
             Run(() =>
             {
                 foreach (BasicScreen old in Manager.GetScreens()) Manager.RemoveScreen(old);
+                if (Manager.GetForm(screen.Form.Name) == null) Manager.AddForm(screen.Form);
+                Manager.SetActiveForm(screen.Form.Name);
                 Manager.AddScreen(screen);
             });
             Until(() => screen.State == ScreenState.Active);
         }
 
-        public T Form<T>(string name) where T : BasicForm => Run(() => (T)Manager.GetForm(name));
+        /// <summary>Shows a form of the test's own, made on the game's thread.</summary>
+        public T Show<T>(Func<T> form) where T : BasicForm
+        {
+            T made = Run(form);
+            Show(new BasicScreen(made));
+            return made;
+        }
+
+        public T Form<T>(string name) where T : BasicForm => (T)Manager.GetForm(name);
+
+        /// <summary>The control of that name in the form, at any depth.</summary>
+        /// <remarks>Between runs the game's thread waits, so the test's thread may read the controls.</remarks>
+        public T Find<T>(BasicForm form, string name) where T : Control => (T)Find(form.Controls, name);
+
+        private static Control Find(IEnumerable<Control> controls, string name)
+        {
+            foreach (Control control in controls)
+            {
+                if (control.Name == name) return control;
+                Control inner = control.Controls == null ? null : Find(control.Controls.Values, name);
+                if (inner != null) return inner;
+            }
+            return null;
+        }
+
+        /// <summary>The centre of the last control in the window, through the containers before it.</summary>
+        public static Point Center(params Control[] path)
+        {
+            Point p = Point.Zero;
+            foreach (Control c in path.Take(path.Length - 1)) p += new Point(c.X + c.Margin.Left, c.Y + c.Margin.Top);
+            Control last = path.Last();
+            return p + new Point(last.X + last.Width / 2, last.Y + last.Height / 2);
+        }
 
         #region mouse
 
         public void MoveTo(int x, int y)
         {
             Rectangle window = Run(() => Game.Window.ClientBounds);
-            Xdotool($"mousemove {window.X + x} {window.Y + y}");
+            // The last step is relative: only relative motion reaches the game as raw motion on Xvfb.
+            Xdotool($"mousemove {window.X + x - 1} {window.Y + y} mousemove_relative 1 0");
             Frames(1);
         }
 
@@ -101,14 +146,16 @@ namespace GUISample.Tests
 
         public void Release() { Xdotool("mouseup 1"); Frames(1); }
 
-        public void Click(int x, int y) { MoveTo(x, y); Press(); Release(); }
+        public void MoveTo(Point p) => MoveTo(p.X, p.Y);
+
+        public void Click(Point p) { MoveTo(p); Press(); Release(); }
 
         /// <summary>Presses at one place, moves to the other in steps and releases there.</summary>
-        public void Drag(int x, int y, int toX, int toY)
+        public void Drag(Point from, Point to)
         {
-            MoveTo(x, y);
+            MoveTo(from);
             Press();
-            for (int i = 1; i <= 4; i++) MoveTo(x + (toX - x) * i / 4, y + (toY - y) * i / 4);
+            for (int i = 1; i <= 4; i++) MoveTo(from + new Point((to.X - from.X) * i / 4, (to.Y - from.Y) * i / 4));
             Release();
         }
 
@@ -181,6 +228,20 @@ namespace GUISample.Tests
             work.CompleteAdding();
             thread.Join();
         }
+    }
+
+    /// <summary>A form of the test's own: the controls it is given, and a count of its activations.</summary>
+    public class TestForm : BasicForm
+    {
+        private static int count;
+        public int Activations;
+
+        public TestForm(params Control[] controls) : base("test" + count++)
+        {
+            foreach (Control control in controls) Add(control);
+        }
+
+        public override void Activate() { Activations++; base.Activate(); }
     }
 
     [CollectionDefinition("game")]
