@@ -32,6 +32,7 @@ namespace GUISample.Tests
         /// <summary>The screen the game showed first, once it had faded in and run a second more.</summary>
         public BasicScreen FirstScreen { get; private set; }
         public ScreenState FirstState { get; private set; }
+        public Rectangle FirstView { get; private set; }
 
         public GameFixture()
         {
@@ -45,7 +46,7 @@ namespace GUISample.Tests
             });
             Until(() => Manager.GetScreens().Single().State == ScreenState.Active);
             Frames(70);
-            Run(() => { FirstScreen = Manager.GetScreens().Single(); FirstState = FirstScreen.State; });
+            Run(() => { FirstScreen = Manager.GetScreens().Single(); FirstState = FirstScreen.State; FirstView = ViewManager.ViewArea; });
         }
 
         /// <summary>Runs on the game's thread and returns what the function returns.</summary>

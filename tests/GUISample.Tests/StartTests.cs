@@ -22,6 +22,7 @@ namespace GUISample.Tests
         {
             Assert.IsType<LoginScreen>(g.FirstScreen);
             Assert.Equal(ScreenState.Active, g.FirstState);
+            Assert.Equal(new Rectangle(0, 0, 640, 480), g.FirstView);
             BasicForm login = g.FirstScreen.Form;
             Assert.IsType<LoginForm>(login);
             Assert.Equal(new[] { "lblFPS", "lblGuide", "btnLogin", "btnExit" }, login.Controls.Select(c => c.Name));

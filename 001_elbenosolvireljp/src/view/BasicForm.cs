@@ -135,7 +135,7 @@ namespace elbeno.solvirel.jp.view
                     control.Update (gameTime, state, Point.Zero, ViewManager.ViewArea);
                 }
             }
-            // The press is raised on the control it made active, the innermost one under the mouse.
+            // The press is raised on the control it made active, the last one under the mouse to take it.
             if (activeControl != null && IsMouseLeftDown) {
                 activeControl.mouseLeftDown (activeControl, new MouseEventArgs (state.X, state.Y));
             }
