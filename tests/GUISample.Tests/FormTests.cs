@@ -106,6 +106,27 @@ namespace GUISample.Tests
             Assert.Equal(ScreenState.Entry, screen.State);
             g.Until(() => screen.State == ScreenState.Active);
             Assert.Equal(2, form.Activations);
+
+            // A screen without a form fades in all the same.
+            var bare = new BasicScreen(null);
+            try
+            {
+                g.Run(() => g.Manager.AddScreen(bare));
+                g.Until(() => bare.State == ScreenState.Active);
+            }
+            finally
+            {
+                g.Run(() => g.Manager.RemoveScreen(bare));
+            }
+        }
+
+        [Fact]
+        public void ARadioButtonInNoGroupIsCheckedByAClick()
+        {
+            RadioButton radio = null;
+            g.Show(() => new TestForm(radio = new RadioButton("radio", "R", new Point(50, 50), Color.White)));
+            g.Click(GameFixture.Center(radio));
+            Assert.True(radio.Checked);
         }
     }
 }

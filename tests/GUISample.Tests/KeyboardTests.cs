@@ -1,7 +1,9 @@
+using System.Linq;
 using elbeno.solvirel.jp.control;
 using GUISample.forms;
 using GUISample.screens;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace GUISample.Tests
@@ -74,6 +76,32 @@ namespace GUISample.Tests
             {
                 panel.InsertEntry -= record;
             }
+        }
+
+        /// <summary>The dark pixels of the box drawn alone.</summary>
+        private int DarkPixels() => g.Run(() =>
+        {
+            GraphicsDevice device = g.Game.GraphicsDevice;
+            Color[] pixels = new Color[box.Width * box.Height];
+            using (var target = new RenderTarget2D(device, box.Width, box.Height))
+            {
+                device.SetRenderTarget(target);
+                device.Clear(Color.White);
+                g.Manager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
+                box.Draw(g.Manager.SpriteBatch, new Rectangle(-box.X, -box.Y, 640, 480), new Point(-box.X, -box.Y));
+                g.Manager.SpriteBatch.End();
+                device.SetRenderTarget(null);
+                target.GetData(pixels);
+            }
+            return pixels.Count(p => p.R < 80 && p.G < 80 && p.B < 80);
+        });
+
+        [Fact]
+        public void TextAssignedToTheBoxIsShownInIt()
+        {
+            int empty = DarkPixels();
+            g.Run(() => box.Text = "WWW");
+            Assert.True(DarkPixels() > empty + 50);
         }
 
         [Fact]

@@ -90,6 +90,7 @@ namespace GUISample.Tests
                 Assert.Equal((21, 4), (line.Width, line.Height));
                 p = Pixels(line);
                 Assert.All(Enumerable.Range(0, 20), x => Assert.Equal(255, p[x].A));
+                Assert.Equal(255, p[2 * 21].A);
                 Assert.Equal(0, p[3 * 21].A);
                 p = Pixels(SpriteGenerator.CreateLine(20, 1, red, true));
                 Assert.Contains(p.Take(20), c => c.A == 0);
@@ -98,6 +99,7 @@ namespace GUISample.Tests
                 Texture2D font = SpriteGenerator.CreateFont("A", unchecked((int)0xFF00FF00));
                 Assert.Contains(Pixels(font), c => c.A > 128 && c.G > 200 && c.R < 60);
                 Assert.Null(SpriteGenerator.CreateFont("\r", -1));
+                Assert.Null(SpriteGenerator.CreateFont("", -1));
             });
         }
 
@@ -209,10 +211,37 @@ namespace GUISample.Tests
             Assert.False(source.Controls.ContainsKey(b.Name));
             Assert.Equal((32, 0), (a.Y, c.Y));
 
+            // Added again, an item goes to the end and the others close its gap.
+            g.Run(() => source.Add(new ItemEntry(c, Color.Black)));
+            Assert.Equal((0, 32), (a.Y, c.Y));
+
             g.Run(() => toTarget.Drop(c, Vector2.Zero));
             Assert.Same(target, c.Contaner);
             Assert.True(target.Controls.ContainsKey(c.Name));
             Assert.Equal(new[] { a.Name }, source.Controls.Keys);
+        }
+
+        [Fact]
+        public void AnItemDroppedOnAListPlacedInsideItsDialogLandsThere()
+        {
+            ItemListBox from = null, to = null;
+            Dialog left = null, right = null;
+            ItemButton item = null;
+            g.Show(() =>
+            {
+                left = new Dialog("left", "left", Color.Black, new Rectangle(20, 60, 200, 182));
+                right = new Dialog("right", "right", Color.Black, new Rectangle(300, 60, 200, 182));
+                left.Add(from = new ItemListBox("from", new Rectangle(0, 0, 190, 154), Color.Black));
+                right.Add(to = new ItemListBox("to", new Rectangle(20, 20, 150, 100), Color.Black));
+                from.Add("レモン");
+                to.Add("ブドウ");
+                item = (ItemButton)from.Controls["panel00001"].Controls.Values.Single();
+                return new TestForm(left, right);
+            });
+            Control target = to.Controls["panel00001"];
+
+            g.Drag(GameFixture.Center(left, from, from.Controls["panel00001"], item), GameFixture.Center(right, to, target));
+            Assert.Same(target, item.Contaner);
         }
 
         [Fact]

@@ -99,6 +99,27 @@ namespace GUISample.Tests
         }
 
         [Fact]
+        public void ItemsMoveToAndFromAListScrolledToItsEnd()
+        {
+            Show(true, true);
+            ItemListBox box1 = g.Find<ItemListBox>(main, "lstItem1"), box2 = g.Find<ItemListBox>(main, "lstItem2");
+            Control panel1 = box1.Controls["panel00001"], panel2 = box2.Controls["panel00001"];
+            var bar = (SliderBar)box2.Controls["slider00001"];
+            for (int i = 0; i < 10 && panel2.Y + panel2.Height > box2.Height; i++) g.Click(GameFixture.Center(item2, box2, bar, bar.down));
+            Assert.Equal(box2.Height, panel2.Y + panel2.Height);
+
+            // Dropped on the bottom of the list, below where its panel would reach unscrolled.
+            ItemButton moved = panel1.Controls.Values.Cast<ItemButton>().Single(i => i.Y == 96);
+            g.Drag(GameFixture.Center(item1, box1, panel1, moved), GameFixture.Center(item2, box2) + new Point(-40, box2.Height / 2 - 10));
+            Assert.Same(panel2, moved.Contaner);
+
+            // Taken by the shown part of the item that the list's top edge cuts.
+            ItemButton cut = panel2.Controls.Values.Cast<ItemButton>().Single(i => i.Y + panel2.Y < 0 && i.Y + panel2.Y > -i.Height);
+            g.Drag(GameFixture.Center(item2, box2, panel2, cut) + new Point(0, cut.Height / 2 - 3), GameFixture.Center(item1, box1) + new Point(-40, 0));
+            Assert.Same(panel1, cut.Contaner);
+        }
+
+        [Fact]
         public void DialogsMoveByTheirTitleAndSnapToTheEdgesAndToOtherDialogs()
         {
             Show(true, false);

@@ -374,8 +374,8 @@ namespace elbeno.solvirel.jp.control
         {
             // Stores the mouse offset from the corner so the dialog does not jump to the cursor
             // when dragging starts.
-            this.dragPos.X = e.X - this.X;
-            this.dragPos.Y = e.Y - this.Y;
+            this.dragPos.X = e.X - this.X - this.offset.X;
+            this.dragPos.Y = e.Y - this.Y - this.offset.Y;
         }
 
         protected void top_MouseDrag(object sender, MouseEventArgs e)
@@ -517,7 +517,7 @@ namespace elbeno.solvirel.jp.control
             // Alpha is a percentage from 0 to 100, clamped and scaled to a byte; 50 gives 127.
             if (e.Alpha > 100) alpha = 255;
             else if (e.Alpha < 0) alpha = 0;
-            else alpha = (byte)((double)e.Alpha * 2.55);
+            else alpha = (byte)(e.Alpha * 255 / 100);
 
             this.color = new Color(this.color.R, this.color.G, this.color.B, alpha);
 

@@ -154,7 +154,7 @@ namespace elbeno.solvirel.jp.control
 			}
 			else
 			{
-				alpha = (byte)(e.Alpha * 2.55);
+				alpha = (byte)(e.Alpha * 255 / 100);
 			}
 
 			foreColor = new Color(foreColor.R, foreColor.G, foreColor.B, alpha);

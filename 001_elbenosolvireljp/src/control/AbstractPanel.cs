@@ -54,7 +54,7 @@ namespace elbeno.solvirel.jp.control {
 		}else if (e.Alpha < 0) {
 		    a = 0;
 		}else {
-		    a = (byte)(e.Alpha * 2.55);
+		    a = (byte)(e.Alpha * 255 / 100);
 		}
 		foreColor = new Color(foreColor.R, foreColor.G, foreColor.B, a);
         	foreach(Control control in controls.Values){

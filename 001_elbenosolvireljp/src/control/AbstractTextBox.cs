@@ -59,9 +59,10 @@ namespace elbeno.solvirel.jp.control
 			set
 			{
 				text = value;
-				// Assigning null throws here; cursor and the edit start both move to the end.
+				// Assigning null throws here; the cursor moves to the end and the edit start to the
+				// beginning, from where drawing scrolls it to keep the cursor in view.
 				cursor = text.Length;
-				start = text.Length;
+				start = 0;
 				if (TextChanged != null)
 				{
 					TextChanged(this, new StringEventArgs(text));

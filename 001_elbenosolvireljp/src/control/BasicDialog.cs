@@ -113,14 +113,14 @@ namespace elbeno.solvirel.jp.control
         {
             // Remembers where inside the dialog the press landed, so the dialog does not jump to
             // the cursor while dragging.
-            this.dragPos.X = e.X - this.position.X;
-            this.dragPos.Y = e.Y - this.position.Y;
+            this.dragPos.X = e.X - this.position.X - this.offset.X;
+            this.dragPos.Y = e.Y - this.position.Y - this.offset.Y;
         }
 
         protected void titleBar_MouseDrag (object sender, MouseEventArgs e)
         {
             // Example: parent offset 100, press at screen X 150 on a dialog at X 30 gives dragPos
-            // 120; moving to 170 sets X to 170 - 120 - 100 = -50.
+            // 20; moving to 170 sets X to 170 - 20 - 100 = 50.
             this.position.X = e.X - dragPos.X - this.offset.X;
             this.position.Y = e.Y - dragPos.Y - this.offset.Y;
         }

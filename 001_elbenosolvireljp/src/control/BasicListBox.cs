@@ -39,7 +39,7 @@ namespace elbeno.solvirel.jp.control
 
             // The panel takes the full rectangle; the buttons and slider are drawn over its right
             // edge.
-            panel = new BasicListPanel("log", 0, 0, rectangle, new Color(255, 255, 255, 255), new Color(0, 0, 0, 120), new Color(100, 100, 100, 255));
+            panel = new BasicListPanel("log", 0, 0, rectangle, fore, back, frame);
             Add(panel);
 
             Add(new BasicButton("up", "Δ", new Rectangle(rectangle.Width - size, 0, size, size), Color.TransparentWhite, Color.SkyBlue, frame, frame));

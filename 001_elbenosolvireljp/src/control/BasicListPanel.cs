@@ -218,7 +218,7 @@ namespace elbeno.solvirel.jp.control
     /// <summary>
     /// 表示色の設定/取得
     /// </summary>
-    public Color ForeColor { get { return foreColor; } set { foreColor = value; } }
+    public Color ForeColor { get { return color; } set { color = value; } }
 
 
     /// <summary>

@@ -33,7 +33,7 @@ namespace elbeno.solvirel.jp.control
                 // Assigning Text puts the cursor at the end and clears the scroll position; start
                 // is then recomputed while drawing.
                 this.cursor = text.Length;
-                this.start = text.Length;
+                this.start = 0;
                 if (TextChanged != null) {
                     TextChanged(this, new StringEventArgs(text));
                 }
@@ -105,9 +105,9 @@ namespace elbeno.solvirel.jp.control
             } else {
                 p1 = FontDraw.Draw (this.text, p1, p2, foreColor);
             }
-            // When the text runs past the right edge, start is advanced by whole characters until
-            // the overflow is used up, scrolling the view left on the next frame.
-            if (p1.X > position.X + rectangle.Width) {
+            // When the active text runs past the right edge, start is advanced by whole characters
+            // until the overflow is used up, scrolling the view left on the next frame.
+            if (this.IsActive && p1.X > p2.X) {
                 float remain = p1.X - p2.X;
                 int iStart = start;
                 for (int i = start; i < text.Length; i++) {

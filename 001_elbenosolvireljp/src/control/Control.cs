@@ -640,7 +640,7 @@ namespace elbeno.solvirel.jp.control
                 }
                 else
                 {
-                    alpha = (byte)( value * 2.55 );
+                    alpha = (byte)( value * 255 / 100 );
                 }
 
                 color = new Color( color.R, color.G, color.B, alpha );
@@ -1115,10 +1115,12 @@ namespace elbeno.solvirel.jp.control
             if ( tmp.Top < target.Top )
             {
                 tmp.Height += tmp.Top - target.Top;
+                tmp.Y = target.Top;
             }
             if ( tmp.Left < target.Left )
             {
                 tmp.Width += tmp.Left - target.Left;
+                tmp.X = target.Left;
             }
             if ( tmp.Right > target.Right )
             {

@@ -70,17 +70,13 @@ namespace elbeno.solvirel.jp.control {
 			if( draging ) {
 				int x = this.X + offset.X;
 				int y = this.Y + offset.Y;
-				// Inside its own bounds the item draws normally; outside it a translucent copy
-				// follows the mouse centred on it.
-				if( ( x < dragPos.X && dragPos.X < x + this.Width ) &&
-					( y < dragPos.Y && dragPos.Y < y + this.Height ) ) {
-					base.Draw( batch, parent, offset );
-				} else {
+				// The item is drawn once in its place; outside its own bounds a translucent copy
+				// also follows the mouse centred on it.
+				if( !( ( x < dragPos.X && dragPos.X < x + this.Width ) &&
+					( y < dragPos.Y && dragPos.Y < y + this.Height ) ) ) {
 					Vector2 pos = new Vector2( dragPos.X - this.Width / 2, dragPos.Y - this.Height / 2 );
 					batch.Draw( texture, pos, srcRect[0], dragColor );
 				}
-			} else {
-				base.Draw( batch, parent, offset );
 			}
 		}
 		#endregion
@@ -122,7 +118,7 @@ namespace elbeno.solvirel.jp.control {
 
 		/// <summary>
 		/// Walks down visible children under the mouse, clipping each area to its parent's inner
-		/// margin area; the deepest hit is returned.
+		/// margin area; the deepest hit is returned. parent is the area target is placed in.
 		/// </summary>
 		protected Control SerchDropTarget( Control target, Rectangle parent, Rectangle mouse ) {
 			Control atMouse = target;
@@ -132,8 +128,8 @@ namespace elbeno.solvirel.jp.control {
 
 			parent.X = parent.X + ( target.X + target.Margin.Left );
 			parent.Y = parent.Y + ( target.Y + target.Margin.Top );
-			parent.Width = parent.Width - target.Margin.Width;
-			parent.Height = parent.Height - target.Margin.Height;
+			parent.Width = target.Width - target.Margin.Width;
+			parent.Height = target.Height - target.Margin.Height;
 			Rectangle area;
 
 			foreach( Control control in target.Controls.Values ) {
@@ -144,10 +140,12 @@ namespace elbeno.solvirel.jp.control {
 					// not hit.
 					if( area.Top < parent.Top ) {
 						area.Height = area.Height + (area.Top - parent.Top);
+						area.Y = parent.Top;
 					}
 
 					if( area.Left < parent.Left ) {
 						area.Width = area.Width + (area.Left - parent.Left);
+						area.X = parent.Left;
 					}
 
 					if( area.Right > parent.Right ) {
@@ -159,7 +157,7 @@ namespace elbeno.solvirel.jp.control {
 					}
 
 					if( area.Intersects( mouse ) ) {
-						atMouse = SerchDropTarget( control, area, mouse );
+						atMouse = SerchDropTarget( control, parent, mouse );
 					}
 				}
 			}
@@ -179,7 +177,7 @@ namespace elbeno.solvirel.jp.control {
 			} else if( e.Alpha < 0 ) {
 				alpha = 0;
 			} else {
-				alpha = (byte)(e.Alpha * 2.55);
+				alpha = (byte)(e.Alpha * 255 / 100);
 			}
 
 			foreColor = new Color( foreColor.R, foreColor.G, foreColor.B, alpha );

@@ -73,6 +73,7 @@ namespace elbeno.solvirel.jp.control{
 	{
 		// 小要素であるアイテムの描画範囲を制限する
 		parent.Width = Width;
+		offset.X += X;
 		offset.Y += Y;
 		
 		// Names with no matching control are dropped from the list here while drawing.
@@ -109,6 +110,12 @@ namespace elbeno.solvirel.jp.control{
 	    }
 	    if (controls.ContainsKey(btn.Name)) {
 		controls.Remove(btn.Name);
+	    }
+	    // The items after it move up to close its gap.
+	    for (int i = 0; i < list.Count; i++) {
+		if (controls.ContainsKey(list[i])) {
+		    controls[list[i]].Y = i * ITEM_SIZE;
+		}
 	    }
 	    
 	    list.Add(btn.Name);

@@ -49,8 +49,8 @@ namespace elbeno.solvirel.jp.control
             this.slotSize = slotSize;
             this.slotCount = slotCount;
 
-            // The panel starts 18 pixels down, below the title, yet keeps the full dialog height.
-            rect = new Rectangle(0, 18, rectangle.Width, rectangle.Height);
+            // The panel starts 18 pixels down, below the title, and ends at the dialog's bottom.
+            rect = new Rectangle(0, 18, rectangle.Width, rectangle.Height - 18);
             this.panel = new FlowLayoutPanel("panel", rect);
             this.Add(this.panel);
 

@@ -70,9 +70,8 @@ namespace elbeno.solvirel.jp.control {
 				return check;
 			}
 			set {
-				if( value ) {
-					// A button not added to a group has no group here, so setting Checked to true
-					// needs Add to have been called.
+				// A button not added to a group has no others to clear.
+				if( value && this.group != null ) {
 					this.group.CheckAllClear();
 				}
 
@@ -119,8 +118,10 @@ namespace elbeno.solvirel.jp.control {
 
 		protected virtual void AbstractRadioButton_MouseUp( object sender, MouseEventArgs e ) {
 			if( IsActive ) {
-				// A click always checks this button and clears the others in the group.
-				this.group.CheckAllClear();
+				// A click always checks this button and clears the others in its group, if any.
+				if( this.group != null ) {
+					this.group.CheckAllClear();
+				}
 				this.check = true;
 				if( this.CheckChenged != null ) {
 					CheckChenged( this, new CheckChangedEventArgs( check ) );

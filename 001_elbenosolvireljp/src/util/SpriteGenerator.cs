@@ -216,10 +216,10 @@ namespace elbeno.solvirel.jp.util
 			}
 			
 			// 改行のみの場合は処理を飛ばす
-			if (text == "\r")
+			if (text == "\r" || text.Length == 0)
 			{
-				// A lone carriage return yields null rather than a texture. Callers must allow for
-				// null.
+				// A lone carriage return, or no text at all, yields null rather than a texture.
+				// Callers must allow for null.
 				return null;
 			}
 			
@@ -227,7 +227,7 @@ namespace elbeno.solvirel.jp.util
 			System.Drawing.Size size = GetTextSize(text, font);
 			
 			// 生成用ビットマップの生成
-			Bitmap dst = new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb);
+			using (Bitmap dst = new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb))
 			// Measuring and drawing use the same flags (NoPrefix, NoPadding), so the measured size
 			// matches the drawn text. NoPrefix also keeps '&' from being read as an underline
 			// marker.
@@ -340,7 +340,7 @@ namespace elbeno.solvirel.jp.util
 			
 			// DrawEllipse strokes the edge at x = width and y = height, so the bitmap needs one
 			// extra pixel each way. For example, width 10 gives an 11-pixel bitmap.
-			Bitmap dst = new Bitmap(width + 1, height + 1, PixelFormat.Format32bppArgb);
+			using (Bitmap dst = new Bitmap(width + 1, height + 1, PixelFormat.Format32bppArgb))
 			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(dst))
 			{
 				g.DrawEllipse(pen, 0, 0, width, height);
@@ -440,7 +440,7 @@ namespace elbeno.solvirel.jp.util
 				throw new InvalidOperationException("初期化されていません。");
 			}
 			
-			Bitmap dst = new Bitmap(width + 1, height + 1, PixelFormat.Format32bppArgb);
+			using (Bitmap dst = new Bitmap(width + 1, height + 1, PixelFormat.Format32bppArgb))
 			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(dst))
 			{
 				// The fill covers only width x height. The extra row and column stay transparent,
@@ -553,7 +553,7 @@ namespace elbeno.solvirel.jp.util
 			
 			// As with the ellipse, the right and bottom edges sit at width and height, which is
 			// why the bitmap is one pixel larger.
-			Bitmap dst = new Bitmap(width + 1, height + 1, PixelFormat.Format32bppArgb);
+			using (Bitmap dst = new Bitmap(width + 1, height + 1, PixelFormat.Format32bppArgb))
 			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(dst))
 			{
 				g.DrawRectangle(pen, 0, 0, width, height);
@@ -653,7 +653,7 @@ namespace elbeno.solvirel.jp.util
 				throw new InvalidOperationException("初期化されていません。");
 			}
 			
-			Bitmap dst = new Bitmap(width + 1, height + 1, PixelFormat.Format32bppArgb);
+			using (Bitmap dst = new Bitmap(width + 1, height + 1, PixelFormat.Format32bppArgb))
 			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(dst))
 			{
 				// FillRectangle fills width x height from the origin, leaving the last row and
@@ -730,13 +730,12 @@ namespace elbeno.solvirel.jp.util
 		private static Texture2D CreateLine(Pen pen, int length, int width)
 		{
 			// ビットマップの作成
-			Bitmap dst = new Bitmap(length + 1, width + 1, PixelFormat.Format32bppArgb);
+			using (Bitmap dst = new Bitmap(length + 1, width + 1, PixelFormat.Format32bppArgb))
 			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(dst))
 			{
-				// The line is drawn along y = 0 with a pen of the given width. The pen's thickness
-				// is centred on that line, so about half of it falls above the bitmap and is
-				// clipped.
-				g.DrawLine(pen, 0, 0, length, 0);
+				// The pen's thickness is centred on the line, so the line runs half the width down
+				// and the whole thickness falls inside the bitmap from the top row.
+				g.DrawLine(pen, 0, width / 2f, length, width / 2f);
 				return BmpToTexture2D(dst);
 			}
 		}
@@ -796,7 +795,7 @@ namespace elbeno.solvirel.jp.util
 			// 情報をコピーする
 			texture.SetData<byte>(bmpData);
 			
-			// The source bitmap is not disposed here.
+			// The source bitmap is disposed by the caller.
 			return texture;
 		}
 

@@ -97,11 +97,15 @@ namespace elbeno.solvirel.jp.view {
                 }
                 switch (state) {
                     case ScreenState.Entry: {
-                        form.Activate();
+                        if (form != null) {
+                            form.Activate();
+                        }
                         break;
                     }
                     case ScreenState.Active: {
-                        form.Activate();
+                        if (form != null) {
+                            form.Activate();
+                        }
                         break;
                     }
                 }

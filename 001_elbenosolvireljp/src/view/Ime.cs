@@ -200,7 +200,7 @@ namespace elbeno.solvirel.jp.view {
 				case WM_IME_ENDCOMPOSITION:
 					// A composition ended with no text still raises InputtedText with an empty
 					// string.
-					if( ime.Inputted().Length == 0 ) {
+					if( ime.Inputted().Length == 0 && InputtedText != null ) {
 						InputtedText( null, new StringEventArgs( string.Empty ) );
 					}
 					break;
@@ -208,10 +208,11 @@ namespace elbeno.solvirel.jp.view {
 				case WM_IME_COMPOSITION:
 					// The finished string can only be read in this message, while the completion
 					// flag is set in lParam.
-					if( ime.CompleteCheck( lp ) ) { // 入力完了(完成された文字列を取得できるのはここのみ)
+					if( ime.CompleteCheck( lp ) && InputtedText != null ) { // 入力完了(完成された文字列を取得できるのはここのみ)
 						InputtedText( null, new StringEventArgs( ime.Inputted() ) );
 					}
-					InputtingText( null, ime.Input() ); // 入力中
+					if( InputtingText != null )
+						InputtingText( null, ime.Input() ); // 入力中
 					break;
 
 				case WM_IME_NOTIFY:

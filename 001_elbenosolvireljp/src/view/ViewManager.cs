@@ -483,6 +483,18 @@ namespace elbeno.solvirel.jp.view
             {
                 form.UnloadContent();
             }
+			
+			foreach(BasicScreen screen in screens)
+			{
+				screen.UnloadContent();
+			}
+			
+			// The generated textures and the sprite batch are made again by LoadContent.
+			UnderLine[0].Dispose();
+			UnderLine[1].Dispose();
+			UnderLine[2].Dispose();
+			dummy.Dispose();
+			spriteBatch.Dispose();
 		}
 		#endregion
 		
@@ -998,8 +1010,12 @@ namespace elbeno.solvirel.jp.view
             }
             else
             {
-                // All screens, locked ones included, are dropped without UnloadContent before the
-                // next screen is added.
+                // All screens, locked ones included, are unloaded and dropped before the next
+                // screen is added.
+                foreach (BasicScreen old in screens)
+                {
+                    old.UnloadContent();
+                }
                 screens.Clear();
                 nextScreen.State = ScreenState.Entry;
                 AddScreen(nextScreen);

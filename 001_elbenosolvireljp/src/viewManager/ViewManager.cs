@@ -151,6 +151,20 @@ namespace elbeno.solvirel.jp.viewManager
       {
         f.UnloadContent();
       }
+
+      foreach (BasicScreen s in screens)
+      {
+        s.UnloadContent();
+      }
+
+      // The generated textures and the SpriteBatch are made again by LoadContent.
+      texBack[0].Dispose();
+      texBack[1].Dispose();
+      UnderLine[0].Dispose();
+      UnderLine[1].Dispose();
+      UnderLine[2].Dispose();
+      dummy.Dispose();
+      spriteBatch.Dispose();
     }
 
     /// <summary>
@@ -460,7 +474,7 @@ namespace elbeno.solvirel.jp.viewManager
     public void ReleaseScreen()
     {
       // Removing a screen inside this forward loop shifts the next one into the current slot,
-      // which is then skipped on this pass.
+      // so the index steps back to visit it.
       for (int i = 0; i < screens.Count; i++)
       {
         BasicScreen s = screens[i];
@@ -471,6 +485,7 @@ namespace elbeno.solvirel.jp.viewManager
         else
         {
           RemoveScreen(s);
+          i--;
         }
       }
     }
@@ -575,7 +590,11 @@ namespace elbeno.solvirel.jp.viewManager
         this.Game.Exit();
         return;
       }
-      // Every screen is dropped without UnloadContent, unlike RemoveScreen.
+      // Every screen is unloaded, as RemoveScreen does, before the list is cleared.
+      foreach (BasicScreen old in screens)
+      {
+        old.UnloadContent();
+      }
       screens.Clear();
 
       nextScreen.State = ScreenState.Entry;
