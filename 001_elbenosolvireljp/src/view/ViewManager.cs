@@ -489,12 +489,16 @@ namespace elbeno.solvirel.jp.view
 				screen.UnloadContent();
 			}
 			
-			// The generated textures and the sprite batch are made again by LoadContent.
-			UnderLine[0].Dispose();
-			UnderLine[1].Dispose();
-			UnderLine[2].Dispose();
-			dummy.Dispose();
-			spriteBatch.Dispose();
+			// The generated textures and the sprite batch are made again by LoadContent; there is
+			// nothing to release when it did not complete.
+			if (isInitialized)
+			{
+				UnderLine[0].Dispose();
+				UnderLine[1].Dispose();
+				UnderLine[2].Dispose();
+				dummy.Dispose();
+				spriteBatch.Dispose();
+			}
 		}
 		#endregion
 		

@@ -157,14 +157,18 @@ namespace elbeno.solvirel.jp.viewManager
         s.UnloadContent();
       }
 
-      // The generated textures and the SpriteBatch are made again by LoadContent.
-      texBack[0].Dispose();
-      texBack[1].Dispose();
-      UnderLine[0].Dispose();
-      UnderLine[1].Dispose();
-      UnderLine[2].Dispose();
-      dummy.Dispose();
-      spriteBatch.Dispose();
+      // The generated textures and the SpriteBatch are made again by LoadContent; there is nothing
+      // to release when it did not complete.
+      if (isInitialized)
+      {
+        texBack[0].Dispose();
+        texBack[1].Dispose();
+        UnderLine[0].Dispose();
+        UnderLine[1].Dispose();
+        UnderLine[2].Dispose();
+        dummy.Dispose();
+        spriteBatch.Dispose();
+      }
     }
 
     /// <summary>
