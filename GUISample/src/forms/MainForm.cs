@@ -192,7 +192,6 @@ namespace GUISample.forms
         // コンテンツマネージャはこのメソッドを使います。
         public override void LoadContent()
         {
-            ContentManager content = Manager.Game.Content;
             base.LoadContent();
         }
 

@@ -229,13 +229,11 @@ namespace elbeno.solvirel.jp.control
             // hit outside it.
             if (r.Right > target.Right)
             {
-                int v = r.Right - target.Right;
-                r.Width = r.Width - v;
+                r.Width -= r.Right - target.Right;
             }
             if (r.Bottom > target.Bottom)
             {
-                int v = r.Bottom - target.Bottom;
-                r.Height = r.Height - v;
+                r.Height -= r.Bottom - target.Bottom;
             }
 
             foreach (Control control in this.controls.Values)
@@ -271,24 +269,20 @@ namespace elbeno.solvirel.jp.control
                             // opposite edge is pulled flush against it.
                             if (control.Rectangle.Right < this.rectangle.Left + ViewManager.Adsorption && control.Rectangle.Right > this.rectangle.Left - ViewManager.Adsorption)
                             {
-                                int value = control.Rectangle.Right - this.rectangle.Left;
-                                this.X += value;
+                                this.X += control.Rectangle.Right - this.rectangle.Left;
                             }
                             if (control.Rectangle.Left < this.rectangle.Right + ViewManager.Adsorption && control.Rectangle.Left > this.rectangle.Right - ViewManager.Adsorption)
                             {
-                                int value = control.Rectangle.Left - this.rectangle.Right;
-                                this.X += value;
+                                this.X += control.Rectangle.Left - this.rectangle.Right;
                             }
 
                             if (control.Rectangle.Bottom < this.rectangle.Top + ViewManager.Adsorption && control.Rectangle.Bottom > this.rectangle.Top - ViewManager.Adsorption)
                             {
-                                int value = control.Rectangle.Bottom - this.rectangle.Top;
-                                this.Y += value;
+                                this.Y += control.Rectangle.Bottom - this.rectangle.Top;
                             }
                             if (control.Rectangle.Top < this.rectangle.Bottom + ViewManager.Adsorption && control.Rectangle.Top > this.rectangle.Bottom - ViewManager.Adsorption)
                             {
-                                int value = control.Rectangle.Top - this.rectangle.Bottom;
-                                this.Y += value;
+                                this.Y += control.Rectangle.Top - this.rectangle.Bottom;
                             }
 
                             // Then matching edges are aligned, such as top with top, so dialogs
@@ -296,23 +290,19 @@ namespace elbeno.solvirel.jp.control
                             // so later checks see earlier shifts.
                             if (control.Rectangle.Top < this.rectangle.Top + ViewManager.Adsorption && control.Rectangle.Top > this.rectangle.Top - ViewManager.Adsorption)
                             {
-                                int value = control.Rectangle.Top - this.rectangle.Top;
-                                this.Y += value;
+                                this.Y += control.Rectangle.Top - this.rectangle.Top;
                             }
                             if (control.Rectangle.Bottom < this.rectangle.Bottom + ViewManager.Adsorption && control.Rectangle.Bottom > this.rectangle.Bottom - ViewManager.Adsorption)
                             {
-                                int value = control.Rectangle.Bottom - this.rectangle.Bottom;
-                                this.Y += value;
+                                this.Y += control.Rectangle.Bottom - this.rectangle.Bottom;
                             }
                             if (control.Rectangle.Left < this.rectangle.Left + ViewManager.Adsorption && control.Rectangle.Left > this.rectangle.Left - ViewManager.Adsorption)
                             {
-                                int value = control.Rectangle.Left - this.rectangle.Left;
-                                this.X += value;
+                                this.X += control.Rectangle.Left - this.rectangle.Left;
                             }
                             if (control.Rectangle.Right < this.rectangle.Right + ViewManager.Adsorption && control.Rectangle.Right > this.rectangle.Right - ViewManager.Adsorption)
                             {
-                                int value = control.Rectangle.Right - this.rectangle.Right;
-                                this.X += value;
+                                this.X += control.Rectangle.Right - this.rectangle.Right;
                             }
                         }
                     }
@@ -323,8 +313,7 @@ namespace elbeno.solvirel.jp.control
                 // is set to zero.
                 if (this.rectangle.Bottom > ViewManager.ViewHeight - ViewManager.Adsorption)
                 {
-                    int value = this.rectangle.Bottom - ViewManager.ViewHeight;
-                    this.Y -= value;
+                    this.Y -= this.rectangle.Bottom - ViewManager.ViewHeight;
                 }
                 if (this.rectangle.Top < ViewManager.Adsorption)
                 {
@@ -332,8 +321,7 @@ namespace elbeno.solvirel.jp.control
                 }
                 if (this.rectangle.Right > ViewManager.ViewWidth - ViewManager.Adsorption)
                 {
-                    int value = this.rectangle.Right - ViewManager.ViewWidth;
-                    this.X -= value;
+                    this.X -= this.rectangle.Right - ViewManager.ViewWidth;
                 }
                 if (this.rectangle.Left < ViewManager.Adsorption)
                 {
@@ -457,8 +445,7 @@ namespace elbeno.solvirel.jp.control
             // example right 300 with the width clamped to 100 gives x 200.
             if (right != x + w)
             {
-                int disp = right - (x + w);
-                x = x + disp;
+                x += right - (x + w);
             }
 
             // The width is set before X, so the Resized handlers run while X still holds the old

@@ -80,7 +80,7 @@ namespace elbeno.solvirel.jp.control
                 {
                     return 0;
                 }
-                return ( (float)Y - (float)range.Y ) / (float)range.Height;
+                return (float)( Y - range.Y ) / range.Height;
             }
 
         }

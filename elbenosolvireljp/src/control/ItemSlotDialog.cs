@@ -57,9 +57,7 @@ namespace elbeno.solvirel.jp.control
             for (int i = 0; i < slotCount; i++)
             {
                 // The panel keys its children by name, so each slot is numbered.
-                string name2 = "slot_" + i;
-                ItemSlot slot = new ItemSlot(name2, slotSize);
-                this.panel.Add(slot);
+                this.panel.Add(new ItemSlot("slot_" + i, slotSize));
             }
 
             // Initialize already ran in the base constructor; the flags keep it from being

@@ -168,10 +168,9 @@ namespace elbeno.solvirel.jp.control
 				return 0;
 			}
 			
-			float idx = (float)p.Index;
 			// Index over the scrollable rows. For example, index 5 with 20 rows and a page of 10
 			// gives 0.5.
-			return idx / count;
+			return p.Index / count;
 		}
 
 		/// <summary>
@@ -202,8 +201,7 @@ namespace elbeno.solvirel.jp.control
 		{
 			panel.upScroll(1);
 			
-			float ratio = calcRatio();
-			slider.setAmount(ratio);
+			slider.setAmount(calcRatio());
 		}
 
 		/// <summary>
@@ -215,8 +213,7 @@ namespace elbeno.solvirel.jp.control
 		{
 			panel.downScroll(1);
 			
-			float ratio = calcRatio();
-			slider.setAmount(ratio);
+			slider.setAmount(calcRatio());
 		}
 
 		/// <summary>
@@ -230,8 +227,7 @@ namespace elbeno.solvirel.jp.control
 			
 			p.upScroll(p.Page);
 			
-			float ratio = calcRatio();
-			slider.setAmount(ratio);
+			slider.setAmount(calcRatio());
 		}
 
 		/// <summary>
@@ -245,8 +241,7 @@ namespace elbeno.solvirel.jp.control
 			
 			p.downScroll(p.Page);
 			
-			float ratio = calcRatio();
-			slider.setAmount(ratio);
+			slider.setAmount(calcRatio());
 		}
 
 		/// <summary>
@@ -270,11 +265,7 @@ namespace elbeno.solvirel.jp.control
 		{
 			ListPanel p = panel as ListPanel;
 			
-			float ratio = slider.Amount;
-			
-			int idx = calcIndex(ratio);
-			
-			p.setIndex(idx);
+			p.setIndex(calcIndex(slider.Amount));
 		}
 
 		/// <summary>
@@ -284,19 +275,17 @@ namespace elbeno.solvirel.jp.control
 		{
 			ListPanel p = panel as ListPanel;
 			
-			float page = (float)p.Page;
-			float count = (float)p.Count;
+			float page = p.Page;
+			float count = p.Count;
 			
 			// Only updates the slider when there are more rows than one page can show.
 			if (0 < (count - page))
 			{
 				// Thumb size as the visible share. For example, a page of 10 with 40 rows gives
 				// 0.25.
-				float rate = page / count;
-				slider.setRate(rate);
+				slider.setRate(page / count);
 				
-				float ratio = calcRatio();
-				slider.setAmount(ratio);
+				slider.setAmount(calcRatio());
 			}
 		}
 		

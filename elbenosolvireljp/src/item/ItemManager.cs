@@ -81,8 +81,7 @@ namespace elbeno.solvirel.jp.item
 		private static ulong GetID()
 		{
 			// ulong arithmetic is unchecked by default, so the value wraps to 0 after the maximum.
-			ulong id = nextId++;
-			return id;
+			return nextId++;
 		}
 		
 		/// <summary>
@@ -104,8 +103,7 @@ namespace elbeno.solvirel.jp.item
 			ulong id = nextId++;
 			
 			// The rectangle is the item's source area within the shared item texture.
-			ItemButton item = new ItemButton(id, name, itemMap[name]);
-			return item;
+			return new ItemButton(id, name, itemMap[name]);
 		}
 
 		#endregion

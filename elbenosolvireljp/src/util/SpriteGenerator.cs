@@ -806,13 +806,9 @@ namespace elbeno.solvirel.jp.util
 		/// <returns>変換したカラー情報</returns>
 		private static Color ConvertColor(Microsoft.Xna.Framework.Color color)
 		{
-			int a = color.A;
-			int r = color.R;
-			int g = color.G;
-			int b = color.B;
 			// Copies each channel directly. XNA's Color and System.Drawing's Color are different
 			// types, so they cannot be assigned to each other.
-			return Color.FromArgb(a, r, g, b);
+			return Color.FromArgb(color.A, color.R, color.G, color.B);
 		}
 		
 		#endregion

@@ -175,12 +175,12 @@ namespace elbeno.solvirel.jp.view {
 					// 入力判定
 				case WM_KEYDOWN:
 					if( KeyDown != null ) {
-						KeyDown( null, new KeyEventArgs( (Microsoft.Xna.Framework.Input.Keys)(int)wParam )  );
+						KeyDown( null, new KeyEventArgs( (Microsoft.Xna.Framework.Input.Keys)wp )  );
 					}
 					break;
 				case WM_KEYUP:
 					if( KeyUp != null ) {
-						KeyUp( null, new KeyEventArgs( (Microsoft.Xna.Framework.Input.Keys)(int)wParam ) );
+						KeyUp( null, new KeyEventArgs( (Microsoft.Xna.Framework.Input.Keys)wp ) );
 					}
 					break;
 

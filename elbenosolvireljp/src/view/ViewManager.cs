@@ -271,10 +271,9 @@ namespace elbeno.solvirel.jp.view
 			this.game = game;
 			this.graphics = graphics;
 			
-			System.Threading.ApartmentState state = System.Threading.Thread.CurrentThread.GetApartmentState();
 			// Clipboard access through Windows Forms needs an STA thread, so paste is enabled only
 			// when the constructing thread is STA.
-			isSTA = (state == System.Threading.ApartmentState.STA);
+			isSTA = (Thread.CurrentThread.GetApartmentState() == ApartmentState.STA);
 		}
 		#endregion
 
@@ -528,7 +527,7 @@ namespace elbeno.solvirel.jp.view
 				}
 				else
 				{
-					FPS = string.Format(frame.ToString());
+					FPS = frame.ToString();
 				}
 				ftime -= 1.0;
 				frame = 0;
@@ -669,7 +668,7 @@ namespace elbeno.solvirel.jp.view
                 
                 // Start of the page holding the selection; with page 5 and selection 7, before is
                 // 5 and after is min(10, count).
-                int before = (int)Math.Floor((float)selection/(float)page)*page;
+                int before = (int)Math.Floor((float)selection/page)*page;
                 
                 int after = Math.Min(before + page, candidate.Length);
                 
@@ -681,10 +680,10 @@ namespace elbeno.solvirel.jp.view
                 // does not change when paging.
                 foreach (var candi in candidate)
 				{
-					float width = FontDraw.GetSize(candi).Width;
+					int width = FontDraw.GetSize(candi).Width;
 					if (itemWidth < width)
 					{
-						itemWidth = (int)width;
+						itemWidth = width;
 					}
 				}
 				
