@@ -93,12 +93,12 @@ namespace elbeno.solvirel.jp.control
 
                 // Only text from start onward is shown; the part before the cursor is drawn first
                 // so its end point gives the caret position.
-                string text1 = this.text.Substring (start, this.cursor - start);
-                string text2 = this.text.Substring (this.cursor);
+                string prefix = this.text.Substring (start, this.cursor - start);
+                string postfix = this.text.Substring (this.cursor);
 
-                p1 = FontDraw.Draw (text1, p1, p2, foreColor);
+                p1 = FontDraw.Draw (prefix, p1, p2, foreColor);
 
-                FontDraw.Draw (text2, p1, p2, foreColor);
+                FontDraw.Draw (postfix, p1, p2, foreColor);
 
                 form.Manager.DrawText (p1, foreColor, editColor, backTexture);
 

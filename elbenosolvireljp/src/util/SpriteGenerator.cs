@@ -767,7 +767,7 @@ namespace elbeno.solvirel.jp.util
 			BitmapData data = bmp.LockBits(rect, ImageLockMode.ReadOnly, bmp.PixelFormat);
 			
 			// ビットマップデータへのポインタ
-			IntPtr updownFont = data.Scan0;
+			IntPtr scan0 = data.Scan0;
 			
 			// ビットマップのストライド
 			int stride = data.Stride;
@@ -779,7 +779,7 @@ namespace elbeno.solvirel.jp.util
 			byte[] bmpData = new byte[length];
 			
 			// bmpDataにビットマップをコピーする
-			Marshal.Copy(updownFont, bmpData, 0, length);
+			Marshal.Copy(scan0, bmpData, 0, length);
 			
 			// GDI+ keeps BGRA in memory; SurfaceFormat.Color is RGBA.
 			for (int i = 0; i < length; i += 4)
