@@ -113,31 +113,28 @@ namespace elbeno.solvirel.jp.control
         public void up_MouseDown(object sender, MouseEventArgs e)
         {
             panel.upScroll(1);
-            float ratio = calcRatio();
-            slider.setRatio(ratio);
+            slider.setRatio(calcRatio());
         }
 
         public void down_MouseDown(object sender, MouseEventArgs e)
         {
             panel.downScroll(1);
-            float ratio = calcRatio();
-            slider.setRatio(ratio);
+            slider.setRatio(calcRatio());
         }
 
         private float calcRatio()
         {
             // max is the number of scroll steps; 0 when the entries fit exactly, avoiding a divide
             // by zero.
-            float max = panel.Count - (float)panel.Page;
+            float max = panel.Count - panel.Page;
 
             if (max == 0)
             {
                 return 0;
             }
 
-            float index = (float)panel.Index;
             // Example: 30 entries, a page of 10, index 5 gives 5 / 20 = 0.25.
-            return index / max;
+            return panel.Index / max;
         }
 
         private int calcIndex(float ratio)
@@ -174,17 +171,13 @@ namespace elbeno.solvirel.jp.control
                     slider.Height = testLength;
                 }
 
-                float ratio = calcRatio();
-                slider.setRatio(ratio);
+                slider.setRatio(calcRatio());
             }
         }
 
         private void slider_MouseDrag(object sender, MouseEventArgs e)
         {
-            float ratio = slider.Ratio;
-            int index = calcIndex(ratio);
-
-            panel.setIndex(index);
+            panel.setIndex(calcIndex(slider.Ratio));
         }
     }
 }

@@ -290,7 +290,7 @@ namespace elbeno.solvirel.jp.viewManager
 
         // Start of the page that holds the selection: with page 5 and selection 7, t is 5 and l is
         // min(10, count).
-        int t = (int)Math.Floor((float)selection / (float)page) * page;      //表示する開始インデックス(ページの頭)
+        int t = (int)Math.Floor((float)selection / page) * page;      //表示する開始インデックス(ページの頭)
         int l = Math.Min(t + page, candidate.Length);                        //表示する最終インデックス(ページの終わり)
 
         //候補文字列から長い文字列をさがす
